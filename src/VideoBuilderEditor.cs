@@ -1036,6 +1036,14 @@ namespace PublicUntility
         }
 
 
+        /// <summary>
+        /// Decoding info of a clip, filled by the engine through VideoEdit_AddVideo and
+        /// VideoEdit_Play. No field of it is read here.
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Unicode)]
+        public struct DECODER_INFO
+        {
+        }
 
 
         /// <summary>
