@@ -628,7 +628,7 @@ namespace PublicUntility
             [DllImport("VideoEdit.dll",
                 EntryPoint = "VideoEditConvertGetCurrent",
                 CallingConvention = CallingConvention.StdCall)]
-            public static extern int VideoEditConvertGetCurrent();
+            public static extern long VideoEditConvertGetCurrent();
             //获取转换总时间
             [DllImport("VideoEdit.dll",
                 EntryPoint = "VideoEditConvertGetDuration",
@@ -860,7 +860,7 @@ namespace PublicUntility
                         IsPlaying = true;
                         VideoEditRenderSetVolume(PublicUntility.ParamLists.Volume);
                     }
-                    return 0;
+                    return ret;
                 }
                 catch
                 {
