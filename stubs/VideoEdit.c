@@ -10,6 +10,8 @@
 #define ITEM_TYPE_TRANSITION 4
 #define ITEM_TYPE_SUBTITLE 5
 #define TIMELINE_COUNT 6
+#define MAX_TEXT_LENGTH 1024
+#define MAX_TEXT_NAME 64
 
 #pragma pack(push, 1)
 // Six ints, read and written as a block, like EffectArgs in C#.
@@ -56,8 +58,8 @@ typedef struct VideoConvert
 // Mirror of SubtitleItem: default layout, ANSI strings, which .NET on Linux reads as UTF-8.
 typedef struct SubtitleItem
 {
-    char m_Text[1024];
-    char m_FontName[64];
+    char m_Text[MAX_TEXT_LENGTH];
+    char m_FontName[MAX_TEXT_NAME];
     int32_t m_FontSize;
     uint32_t m_FontStyle;
     uint32_t m_FontColor;
@@ -119,17 +121,23 @@ static int32_t volume;
 static int64_t convertReached;
 static uint8_t frame[320 * 240 * 4];
 
-// The item with that id, and of that kind unless kind is -1; else NULL.
-static Item *find(int32_t id, int32_t kind)
+// The index of the item with that id, and of that kind unless kind is -1; else -1.
+static int32_t item_index(int32_t id, int32_t kind)
 {
     for (int32_t i = 0; i < itemCount; i++)
     {
         if (items[i]->id == id && (kind == -1 || items[i]->kind == kind))
         {
-            return items[i];
+            return i;
         }
     }
-    return NULL;
+    return -1;
+}
+
+static Item *find(int32_t id, int32_t kind)
+{
+    int32_t i = item_index(id, kind);
+    return i >= 0 ? items[i] : NULL;
 }
 
 static Item *add_item(int32_t kind, int64_t start, int64_t end)
@@ -146,19 +154,17 @@ static Item *add_item(int32_t kind, int64_t start, int64_t end)
 
 static int32_t remove_item(int32_t id, int32_t kind)
 {
-    for (int32_t i = 0; i < itemCount; i++)
+    int32_t i = item_index(id, kind);
+    if (i < 0)
     {
-        if (items[i]->id == id && (kind == -1 || items[i]->kind == kind))
-        {
-            free(items[i]->name);
-            free(items[i]->effects);
-            free(items[i]);
-            memmove(&items[i], &items[i + 1], (itemCount - i - 1) * sizeof(Item *));
-            itemCount--;
-            return 0;
-        }
+        return -1;
     }
-    return -1;
+    free(items[i]->name);
+    free(items[i]->effects);
+    free(items[i]);
+    memmove(&items[i], &items[i + 1], (itemCount - i - 1) * sizeof(Item *));
+    itemCount--;
+    return 0;
 }
 
 static int32_t retime(Item *item, int64_t start, int64_t end)
@@ -446,27 +452,27 @@ static int32_t set_subtitle(int32_t itemId, size_t field, int32_t value)
     return 0;
 }
 
-// text is the caller's UTF-16 string, freed after the call: it is copied.
-int32_t VideoEdit_setSubtitleEffectText(int32_t itemId, const uint16_t *text)
+// Copies the caller's UTF-16 string, freed after the call, as UTF-8 into cap bytes at that offset
+// of a subtitle's settings: 0, else -1.
+static int32_t set_subtitle_string(int32_t itemId, size_t field, size_t cap, const uint16_t *value)
 {
     SubtitleItem *sub = subtitle(itemId);
     if (sub == NULL)
     {
         return -1;
     }
-    utf8_from_utf16(text, sub->m_Text, sizeof(sub->m_Text));
+    utf8_from_utf16(value, (char *)sub + field, cap);
     return 0;
+}
+
+int32_t VideoEdit_setSubtitleEffectText(int32_t itemId, const uint16_t *text)
+{
+    return set_subtitle_string(itemId, offsetof(SubtitleItem, m_Text), MAX_TEXT_LENGTH, text);
 }
 
 int32_t VideoEdit_setSubtitleEffectFontName(int32_t itemId, const uint16_t *fontname)
 {
-    SubtitleItem *sub = subtitle(itemId);
-    if (sub == NULL)
-    {
-        return -1;
-    }
-    utf8_from_utf16(fontname, sub->m_FontName, sizeof(sub->m_FontName));
-    return 0;
+    return set_subtitle_string(itemId, offsetof(SubtitleItem, m_FontName), MAX_TEXT_NAME, fontname);
 }
 
 int32_t VideoEdit_setSubtitleEffectFontSize(int32_t itemId, int32_t fontsize)
@@ -678,6 +684,7 @@ int64_t VideoEditRenderGetCurrent(void)
     return position;
 }
 
+// Moves the position within the timeline, whether a render is started or not.
 intptr_t VideoEditRenderSeek(int64_t pos)
 {
     if (pos < 0 || pos > duration())
