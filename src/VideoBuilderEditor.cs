@@ -677,7 +677,7 @@ namespace PublicUntility
             public static extern int VideoEdit_GetEffectArgs(
                 int itemid,
                 int EffectParentID,
-                EffectArgs args
+                ref EffectArgs args
                 );//VideoFile.VideoEdit_GetEffectArgs
 
             [DllImport("VideoEdit.dll",
@@ -935,13 +935,13 @@ namespace PublicUntility
         {
             /// <summary>
             /// Overlaid on ColorRef.Value, so the byte order here is the in-memory order of the
-            /// 32-bit value. On little-endian Windows, A is the least significant byte and B the
-            /// most significant.
+            /// 32-bit value. On little-endian Windows, R is the least significant byte, as in a
+            /// COLORREF (0x00BBGGRR), and A the most significant.
             /// </summary>
-            public byte A;
             public byte R;
             public byte G;
             public byte B;
+            public byte A;
         }
 
 
@@ -1347,7 +1347,7 @@ namespace PublicUntility
         //        audio_lang specifies the language of the audio (in ISO 639-2/T format).
         //        auido_tag specifies the invisiable audio codec fourcc. Ex:mp4a MPEG AAC,Mpeg layer 3,default 0.
         //        logofile specifies the filename of the watermark picture.
-        [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Unicode)]
+        [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Ansi)]
         public struct VideoConvert
         {
             /// <summary>

@@ -20,15 +20,15 @@ typedef struct EffectArgs
     int32_t arg[6];
 } EffectArgs;
 
-// Mirror of VideoConvert: CharSet.Unicode strings, Pack = 1, 1644 bytes.
+// Mirror of VideoConvert: 8-bit strings (CharSet.Ansi, UTF-8 here), Pack = 1, 868 bytes.
 typedef struct VideoConvert
 {
     int32_t cbSize;
-    uint16_t outfile[256];
-    uint16_t format[64];
-    uint16_t target[64];
+    char outfile[256];
+    char format[64];
+    char target[64];
     int32_t device;
-    uint16_t vcodec[64];
+    char vcodec[64];
     int32_t video_tag;
     int32_t video_bitrate;
     int32_t video_quality;
@@ -39,19 +39,19 @@ typedef struct VideoConvert
     int32_t aspect_width;
     int32_t aspect_height;
     int32_t video_disable;
-    uint16_t acodec[64];
+    char acodec[64];
     int32_t audio_tag;
     int32_t audio_bitrate;
     int32_t audio_quality;
     int32_t audio_sample_rate;
     int32_t audio_channels;
     int32_t audio_sample_bits;
-    uint16_t audio_lang[8];
+    char audio_lang[8];
     int32_t audio_disable;
     int32_t reserved;
     int64_t m_SplitTime;
     int32_t unregistered;
-    uint16_t logofile[256];
+    char logofile[256];
 } VideoConvert;
 #pragma pack(pop)
 
@@ -73,7 +73,7 @@ typedef struct SubtitleItem
     int32_t m_NoWrap;
 } SubtitleItem;
 
-_Static_assert(sizeof(VideoConvert) == 1644, "VideoConvert mirror");
+_Static_assert(sizeof(VideoConvert) == 868, "VideoConvert mirror");
 _Static_assert(sizeof(SubtitleItem) == 1132, "SubtitleItem mirror");
 
 // The engine's decoding info: its layout is not known here, so it is left untouched.
@@ -594,10 +594,16 @@ int32_t VideoEdit_SetEffectArgs(int32_t itemid, int32_t EffectParentID, EffectAr
     return 0;
 }
 
-// args comes by value, so nothing can be written back to the caller.
-int32_t VideoEdit_GetEffectArgs(int32_t itemid, int32_t EffectParentID, EffectArgs args)
+int32_t VideoEdit_GetEffectArgs(int32_t itemid, int32_t EffectParentID, EffectArgs *args)
 {
-    return effect_index(find(itemid, -1), EffectParentID) >= 0 ? 0 : -1;
+    Item *item = find(itemid, -1);
+    int32_t i = effect_index(item, EffectParentID);
+    if (i < 0)
+    {
+        return -1;
+    }
+    *args = item->effects[i].args;
+    return 0;
 }
 
 int32_t VideoEdit_GetEffectCount(int32_t itemid)

@@ -18,14 +18,14 @@ namespace PublicUntility.Tests
             Assert.Equal(24, Marshal.SizeOf(typeof(EffectArgs)));
             Assert.Equal(8 + IntPtr.Size, Marshal.SizeOf(typeof(drag_object)));
             Assert.Equal(1024 + 64 + 11 * 4, Marshal.SizeOf(typeof(SubtitleItem)));
-            Assert.Equal(1644, Marshal.SizeOf(typeof(VideoConvert)));
+            Assert.Equal(868, Marshal.SizeOf(typeof(VideoConvert)));
 
             ColorRef color = new ColorRef();
             color.Value = 0x04030201;
             Assert.Equal(4, Marshal.SizeOf(typeof(ColorRef)));
-            Assert.Equal(1, color.StructColor.A);
-            Assert.Equal(4, color.StructColor.B);
-            color.StructColor.R = 0x20;
+            Assert.Equal(1, color.StructColor.R);
+            Assert.Equal(3, color.StructColor.B);
+            color.StructColor.G = 0x20;
             Assert.Equal(0x04032001u, color.Value);
         }
     }

@@ -142,7 +142,14 @@ namespace PublicUntility.Tests
             int clip = AddClip(ITEM_TYPE_VIDEO_A, 0, 5 * U);
             int first = NativeMethods.VideoEdit_AddEffect(clip, 11, 0, U);
             int second = NativeMethods.VideoEdit_AddEffect(clip, 22, U, 2 * U);
-            Assert.Equal(0, NativeMethods.VideoEdit_SetEffectArgs(clip, 22, new EffectArgs()));
+            IntPtr block = Marshal.AllocHGlobal(24);
+            Marshal.Copy(new[] { 1, 2, 3, 4, 5, 6 }, 0, block, 6);
+            EffectArgs args = Marshal.PtrToStructure<EffectArgs>(block);
+            Marshal.FreeHGlobal(block);
+            EffectArgs read = new EffectArgs();
+            Assert.Equal(0, NativeMethods.VideoEdit_SetEffectArgs(clip, 22, args));
+            Assert.Equal(0, NativeMethods.VideoEdit_GetEffectArgs(clip, 22, ref read));
+            Assert.Equal(args, read);
             Assert.Equal(2, NativeMethods.VideoEdit_GetEffectCount(clip));
 
             Assert.Equal(0, NativeMethods.VideoEdit_SwapEffect(clip, 11, 22));
