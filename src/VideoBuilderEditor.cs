@@ -1070,7 +1070,7 @@ namespace PublicUntility
             /// SizeConst counts characters. With CharSet.Unicode, 64 characters take 128 bytes,
             /// including the terminator, so at most 63 fit.
             /// </summary>
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 64)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = NativeConstants.MAX_TEXT_NAME)]
             public string m_Name;
             public Guid m_ClsID;
             public IntPtr m_lpfnNew;
@@ -1148,7 +1148,7 @@ namespace PublicUntility
         [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Unicode)]
         public struct SubtitleTemplate
         {
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 64)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = NativeConstants.MAX_TEXT_NAME)]
             public string m_Name;
             // ClassID for this object
             public Guid m_ClsID;									//back all from DLL
@@ -1253,7 +1253,7 @@ namespace PublicUntility
         [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Unicode)]
         public struct TransitionTemplate
         {
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 64)]
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = NativeConstants.MAX_TEXT_NAME)]
             public string m_Name;
             public Guid m_ClsID;
             public IntPtr m_lpfnNew;
