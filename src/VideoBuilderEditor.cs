@@ -769,7 +769,7 @@ namespace PublicUntility
                 if (ret == 0)
                 {
                     IsPlaying = true;
-                    VideoEditRenderSetVolume(PublicUntility.ParamLists.Volume);
+                    VideoEditRenderSetVolume(ParamLists.Volume);
                 }
                 return ret;
             }
@@ -784,7 +784,7 @@ namespace PublicUntility
                 if (ret == 0)
                 {
                     IsPlaying = true;
-                    VideoEditRenderSetVolume(PublicUntility.ParamLists.Volume);
+                    VideoEditRenderSetVolume(ParamLists.Volume);
                 }
                 return ret;
             }
@@ -803,7 +803,7 @@ namespace PublicUntility
                     if (ret == 0)
                     {
                         IsPlaying = true;
-                        VideoEditRenderSetVolume(PublicUntility.ParamLists.Volume);
+                        VideoEditRenderSetVolume(ParamLists.Volume);
                     }
                     return ret;
                 }
@@ -824,7 +824,7 @@ namespace PublicUntility
                 if (ret == 0)
                 {
                     IsPlaying = true;
-                    VideoEditRenderSetVolume(PublicUntility.ParamLists.Volume);
+                    VideoEditRenderSetVolume(ParamLists.Volume);
                 }
                 return ret;
             }
@@ -858,7 +858,7 @@ namespace PublicUntility
                     if (ret == 0)
                     {
                         IsPlaying = true;
-                        VideoEditRenderSetVolume(PublicUntility.ParamLists.Volume);
+                        VideoEditRenderSetVolume(ParamLists.Volume);
                     }
                     return ret;
                 }
@@ -897,7 +897,7 @@ namespace PublicUntility
                     if (ret == 0)
                     {
                         IsPlaying = true;
-                        VideoEditRenderSetVolume(PublicUntility.ParamLists.Volume);
+                        VideoEditRenderSetVolume(ParamLists.Volume);
                     }
 
                     return ret;
